@@ -1,0 +1,7 @@
+// Namespaces that the code imports and that hold no type of their own
+namespace CommunicationThirdService.Communicate { }
+namespace CommunicationThirdService.Http { }
+namespace CommunicationThirdService.Service { }
+namespace ThirdServiceLib.ThirdServiceServer.TestTm { }
+namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateInOutInfo { }
+namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateInOutPhotoInfo { }
