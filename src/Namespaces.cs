@@ -5,3 +5,4 @@ namespace CommunicationThirdService.Service { }
 namespace ThirdServiceLib.ThirdServiceServer.TestTm { }
 namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateInOutInfo { }
 namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateInOutPhotoInfo { }
+namespace PMS.Model.ThirdService.QF { }

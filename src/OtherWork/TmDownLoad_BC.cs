@@ -19,7 +19,7 @@ namespace ThirdServiceLib.OtherWork
 	class TmDownLoad_BC
     {
        
-        private PushServerInfo PushServerInfo;
+        private PMS.Model.PushInfo.PushServerInfo PushServerInfo;
 
         private string pushType = "BC_Http";
 
@@ -36,11 +36,11 @@ namespace ThirdServiceLib.OtherWork
         ParkBusiness parkBusiness = new ParkBusiness();
         MonCdBscInfoBusiness monCdBscInfoBusiness = new MonCdBscInfoBusiness();
 
-        PushParkInfo pushParkInfobuss = new PushParkInfo();
+        PMS.BLL.ThirdService.PushParkInfo pushParkInfobuss = new PMS.BLL.ThirdService.PushParkInfo();
         //监听数据定时器
         System.Timers.Timer workTm = new System.Timers.Timer();
 
-        public TmDownLoad_BC(PushServerInfo pushServerInfo)
+        public TmDownLoad_BC(PMS.Model.PushInfo.PushServerInfo pushServerInfo)
         {
             PushServerInfo = pushServerInfo;
             // The timer interval is never set here, so it runs at the System.Timers.Timer default

@@ -266,6 +266,10 @@ namespace ThirdServiceLib.ThirdServiceServer
             OperateTm.Elapsed += (s, e) => { TimerElapseOperate.Push_PayBaseInfo_BlackCat_elapseOperate(s, e, ipush); };
             //深圳地区空闲状态下更改显示界面状态,下发开闸指令
             OperateTm.Elapsed += (s, e) => { TimerElapseOperate.Push_ForceOpenBanister_BlackCat_elapseOperate(s, e, ipush); };
+            //月卡信息
+            OperateTm.Elapsed += (s, e) => { TimerElapseOperate.Push_MontCardInfo_BlackCat_elapseOperate(s, e, ipush); };
+            //车牌信息
+            OperateTm.Elapsed += (s, e) => { TimerElapseOperate.Push_CertificateInfo_BlackCat_elapseOperate(s, e, ipush); };
         }
     }
     /// <summary>

@@ -15,6 +15,12 @@ namespace ThirdServiceLib.ThirdServiceServer
 
         internal PushInfoOperate()
         {
+            pushServerList.Add(new TypeServer.TypeServer_ZTE());
+            pushServerList.Add(new TypeServer.TypeServer_SPT());
+            pushServerList.Add(new TypeServer.TypeServer_BC());
+            pushServerList.Add(new TypeServer.TypeServer_BlackCat());
+            pushServerList.Add(new TypeServer.TypeServer_SHLZJ());
+            pushServerList.Add(new TypeServer.TypeServer_QF());
         }
 
         /// <summary>

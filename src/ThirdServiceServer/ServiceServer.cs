@@ -35,7 +35,7 @@ namespace ThirdServiceLib.ThirdServiceServer
             if (System.DateTime.Now.Hour == 5 && System.DateTime.Now.Minute == 30 && System.DateTime.Now.Second <= 1)
             {
                 MyLog.Instance.CommunicationLog("千方开始对账……"); ;
-                Push_QF.CarParkBill.GetCarParkBill();
+                ThirdServiceLib.PushServer.FunctionOperate.Push_QF.CarParkBill.GetCarParkBill();
             }
         }
         private void btnReStart_Click(object sender, System.EventArgs e)

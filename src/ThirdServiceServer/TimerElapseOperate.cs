@@ -288,12 +288,10 @@ namespace ThirdServiceLib.ThirdServiceServer
             TimerElapseOperate.elapseOperate(sender, e, functionOperate, ipush);
         }
 
-        /// <summary>
-        /// This handler has an empty body. A timer wired to it fires without sending anything and
-        /// is never paused.
-        /// </summary>
         internal static void Push_ParkingLotInfo_BaseInfo_BC_elapseOperate(Object sender, EventArgs e, IPushInfo ipush)
         {
+            Info_BC functionOperate = new Info_BC();
+            TimerElapseOperate.elapseOperate(sender, e, functionOperate, ipush);
         }
 
         internal static void Push_MontCardInfo_BaseInfo_BC_elapseOperate(Object sender, EventArgs e, IPushInfo ipush)
@@ -365,7 +363,7 @@ namespace ThirdServiceLib.ThirdServiceServer
 
         internal static void Push_AreaSpaceInfo_BaseInfo_SHLZJ_elapseOperate(Object s, ElapsedEventArgs e, IPushInfo ipush)
         {
-            Info_SHLZJ functionOperate = new Info_SHLZJ();
+            var functionOperate = new PushServer.FunctionOperate.Push_AreaSpaceInfo.BaseInfo.Info_SHLZJ();
             TimerElapseOperate.elapseSpaceOperate(s, e, functionOperate, ipush);
         }
 

@@ -147,12 +147,12 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                 {
                     List<PushInfoDetail> detailList = null;
                     // The parking-lot table is not read from the queue. A single row aimed at
-                    // server SR5 with key "1" is built on every tick.
+                    // the model's server with key "1" is built on every tick.
                     if (pushTableName == "T_PAK_Parkinglot")
                     {
                         detailList = new List<PushInfoDetail>();
                         var PushInfoDetail = new PushInfoDetail();
-                        PushInfoDetail.ServerID = "SR5";
+                        PushInfoDetail.ServerID = InfoModel.TargetType;
                         PushInfoDetail.PushKey = "1";
                         detailList.Add(PushInfoDetail);
                     }
@@ -262,7 +262,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                 if (rsp.result == CommunicationThirdService.PushTargetType.RspResultTypes.SUCCESS)
                 {
                     // The table name is compared case-insensitively.
-                    if (detail.PushTableName.ToUpper() == "TmpCdInOutInfoTemp".ToUpper())
+                    if (detail.PushTableName.ToUpper() == "TmpCdInOutInfoTemp".ToUpper() && InfoModel is InOutInfo)
                     {
                         var InfoModel1 = (InOutInfo)InfoModel;
                         // ReqCode 2 whose first business log has type 2 is an exit. For a
@@ -612,9 +612,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
         /// <param name="e"></param>
         protected virtual void GetToken(object sender, CommunicationThirdService.PushTargetType.TokenInvalidEventArgs e)
         {
-            // The token refresh always goes through GetToken_TORTAVIA, whichever server raised the
-            // event.
-            var obj = new Push_GetToken.GetToken_TORTAVIA();
+            var obj = new Push_GetToken.GetToken_ZTE();
             obj.Function(e);
         }
 

@@ -136,7 +136,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
 
                     // Short-circuit evaluation means ProcessArea, which builds InfoModel, runs
                     // only once the server is available.
-                    if (IsServerUseful(ref iPushInfo, "SR5") && ProcessArea())
+                    if (IsServerUseful(ref iPushInfo, InfoModel.TargetType) && ProcessArea())
                     {
                         rsp = iPushInfo.InfoPush(InfoModel, CommunicationThirdService.PushTargetType.InfoSendTypes.NoFormat) as CommunicationThirdService.PushTargetType.Rsp;
                     }

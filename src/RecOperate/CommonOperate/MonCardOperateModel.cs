@@ -2,7 +2,7 @@ using System;
 
 namespace ThirdServiceLib.RecOperate.CommonOperate
 {
-    public class MonCardOperateModel
+    public partial class MonCardOperateModel
     {
         private string[] _datas;
 

@@ -40,8 +40,8 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
             set { _localWork = value; }
         }
         /// <summary>
-        /// The connection fields are nulled after the timers start. This assumes the timers keep
-        /// their own reference, since the next Start calls InitComm and creates a new connection.
+        /// Each timer gets the connection before it starts; the connection fields are nulled after
+        /// the timers start, since the next Start calls InitComm and creates a new connection.
         /// </summary>
         internal virtual void Start()
         {
@@ -51,6 +51,7 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                 {
                     foreach (OperateTimerBase item in TimerList)
                     {
+                        item.ipush = _iPushInfoWork;
                         item.Start();
                     }
                     _iPushInfoWork = null;

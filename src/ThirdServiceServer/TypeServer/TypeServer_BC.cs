@@ -106,6 +106,12 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                 IPushInfoWork.ConnectOverEvent += IPushInfoWork_ConnectOverEvent;
                 IPushInfoWork.RecMsgEvent -= new EventHandler(IPushInfoWork_RecMsgEvent);
                 IPushInfoWork.RecMsgEvent += new EventHandler(IPushInfoWork_RecMsgEvent);
+                if (HaveLocalServer && InitLocalComm(System.Configuration.ConfigurationManager.AppSettings["LocalServerIP"], System.Configuration.ConfigurationManager.AppSettings["LocalServerPort"]))
+                {
+                    LocalWork.RecMsgEvent -= new EventHandler(LocalWork_RecMsgEvent);
+                    LocalWork.RecMsgEvent += new EventHandler(LocalWork_RecMsgEvent);
+                    LocalWork.Connect();
+                }
                 ChangeToLoginModel();
                 if (tmDownLoad != null)
                     tmDownLoad.Start();
@@ -177,7 +183,7 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                     FunctionOperateInstance.Instance.IPushInfoWork = IPushInfoWork;
                     if (IPushInfoWork.Connect())
                     {
-                        if (FunctionOperateInstance.Instance.PushInfo<InfoBase>(model, ServerID))
+                        if (FunctionOperateInstance.Instance.PushInfo(model, ServerID))
                         {
                             // The switch happens only when both the connection and the push
                             // succeed.
@@ -283,6 +289,8 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                 if (TimerList == null || TimerList.Count <= 0)
                 {
                     TimerList.Add(new PlateInOutInfoBCTm());
+                    TimerList.Add(new MonCardInfoBCTm());
+                    TimerList.Add(new ParkfingLotInfoBCTm());
                     foreach (OperateTimerBase item in TimerList)
                     {
                         item.ipush = IPushInfoWork;

@@ -19,6 +19,8 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
 			TimerList.Add(new ParkCatInOutPhotoInfo());
 			TimerList.Add(new ParkCatPayInfo());
 			TimerList.Add(new ParkRecordBillInfo());
+			TimerList.Add(new ParkCatCountFee());
+			TimerList.Add(new ParkCatLocalFileInfo());
 		}
 	}
 }

@@ -117,7 +117,7 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                 if (TimerList == null || TimerList.Count <= 0)
                 {
                     TimerList.Add(new PlateInOutInfoTm_QF());
-                    TimerList.Add(new ParkLeftSpace());
+                    TimerList.Add(new Spaces_QF());
                 }
                 if (TimerList != null && TimerList.Count > 0)
                 {

@@ -31,13 +31,12 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_CountFee
 
                 JArray countList = JArray.Parse(info["countList"].ToString());
 
-                // The array is sized to the count list, but its elements are never filled, so
-                // every slot is null when sent.
                 CountFee.feeInfo[] info_array = new CountFee.feeInfo[countList.Count];
 
                 for (int i = 0; i < countList.Count; i++)
                 {
                     string carNo = JObject.Parse(countList[i].ToString())["carNo"].ToString();
+                    info_array[i] = countList[i].ToObject<CountFee.feeInfo>();
                 }
 
                 request.list = info_array;

@@ -1,0 +1,19 @@
+using System;
+using ThirdServiceLib.ThirdServiceServer;
+
+namespace ThirdServiceLib
+{
+    class Program
+    {
+        /// <summary>
+        /// 启动服务，输入一行或标准输入关闭时停止
+        /// </summary>
+        static void Main(string[] args)
+        {
+            var server = new ServiceServer();
+            server.StartWork();
+            Console.ReadLine();
+            server.StopWork();
+        }
+    }
+}
