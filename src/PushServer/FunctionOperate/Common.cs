@@ -37,7 +37,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
             if (!string.IsNullOrEmpty(urlstr))
             {
 
-                url = @"http://203.0.113.10:9983//CloundPhotos//" + ParkID + urlstr.Replace(@"\", "//");
+                url = System.Configuration.ConfigurationManager.AppSettings["PhotoHost"] + @"//CloundPhotos//" + ParkID + urlstr.Replace(@"\", "//");
 
                 if (!string.IsNullOrEmpty(url))
                 {

@@ -26,15 +26,24 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
                     var FilesCsv = new PMS.BLL.parkCharges.TmpCdInOutInfoTemp();
                     var start = DateTime.Now.AddDays(-1).Date;
                     var end = DateTime.Now.Date;
-                    FilesCsv.QfAccount(start, end);
+                    var ds = FilesCsv.QfAccount(start, end);
                     string date = start.ToString("yyyyMMdd");
                     string fileName = parkId + "_" + date + ".csv";
-                    string path = "D://QfAccount//" + fileName;
-                    if (Directory.Exists("D://QfAccount") == false) //如果不存在就创建file文件夹）
+                    string folder = System.Configuration.ConfigurationManager.AppSettings["QfAccountPath"];
+                    string path = Path.Combine(folder, fileName);
+                    if (Directory.Exists(folder) == false) //如果不存在就创建file文件夹）
                     {
-                        Directory.CreateDirectory("D://QfAccount");
+                        Directory.CreateDirectory(folder);
                     }
+                    var lines = new List<string>();
+                    foreach (System.Data.DataColumn col in ds.Tables[0].Columns)
+                        lines.Add(col.ColumnName);
+                    lines = new List<string> { string.Join(",", lines) };
+                    foreach (System.Data.DataRow row in ds.Tables[0].Rows)
+                        lines.Add(string.Join(",", row.ItemArray));
+                    File.WriteAllLines(path, lines);
                     #endregion
+                    UploadFileToQf(path, parkId, date, fileName);
                 }
             }
             catch (Exception ex)
@@ -71,7 +80,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
                     }
 
                     content.Add(new ByteArrayContent(File.ReadAllBytes(path)), "\"file\"", fileName);
-                    var url = "http://qf.example/qf/upload/CarParkBill/upload.html";
+                    var url = System.Configuration.ConfigurationManager.AppSettings["QfUploadUrl"];
                     var result = client.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
                     MyLog.Instance.CommunicationLog("上传对账文件返回" + result); //写入日志
                 }

@@ -50,7 +50,8 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
                 }
 
                 #region Mq 发送 
-                Transmission_RabbitMq.SendMsg(pushmq); ///消息的分发
+                if (!string.IsNullOrEmpty(Transmission_RabbitMq.SendMsg(pushmq))) ///消息的分发
+                    new global::PMS.BLL.ThirdService.PushInfoDetail().Delete(detail);
                 #endregion
 
                 #endregion
@@ -80,7 +81,8 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
 
 
                 #region Mq 发送 
-                Transmission_RabbitMq.SendMsg(pushmq); ///消息的分发
+                if (!string.IsNullOrEmpty(Transmission_RabbitMq.SendMsg(pushmq))) ///消息的分发
+                    new global::PMS.BLL.ThirdService.PushInfoDetail().Delete(detail);
                 #endregion
 
                 #endregion
