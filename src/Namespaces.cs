@@ -6,3 +6,9 @@ namespace ThirdServiceLib.ThirdServiceServer.TestTm { }
 namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateInOutInfo { }
 namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateInOutPhotoInfo { }
 namespace PMS.Model.ThirdService.QF { }
+namespace PMS.Model.monthlyMag { }
+namespace PMS.BLL.AccountLineParseRule { }
+namespace PMS.BLL.PushInfo { }
+namespace PMS.BLL.PushInfoManagement { }
+namespace PMS.Model.Payment { }
+namespace ThirdServiceLib.TCPCommunication.ServerCommunication { }

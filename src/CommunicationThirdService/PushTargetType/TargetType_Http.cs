@@ -91,7 +91,8 @@ namespace CommunicationThirdService.PushTargetType
         /// </summary>
         private void KeepToken(string text)
         {
-            var prop = JToken.Parse(text).Descendants().OfType<JProperty>()
+            var json = JToken.Parse(text) as JContainer;
+            var prop = json?.Descendants().OfType<JProperty>()
                 .FirstOrDefault(p => string.Equals(p.Name, "token", StringComparison.OrdinalIgnoreCase));
             if (prop != null && prop.Value.Type == JTokenType.String)
                 tokens[key] = (string)prop.Value;

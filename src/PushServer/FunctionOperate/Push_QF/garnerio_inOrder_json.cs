@@ -405,7 +405,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
             return pushmq;
         }
 
-        private static PushStyleModel_Mq InOrder(global::PMS.Model.PushInfo.PushServerInfo PushServerInfo, PushInfo_TmpCdInOutInfoTemp TempModel)
+        private PushStyleModel_Mq InOrder(global::PMS.Model.PushInfo.PushServerInfo PushServerInfo, PushInfo_TmpCdInOutInfoTemp TempModel)
         {
             JObject jobj = new JObject();
             string parkingLotSeq = PushServerInfo.AddMessage1;//千方的停车场唯一ID，这里目前是标识推送数据的ID

@@ -1,0 +1,14 @@
+namespace PMS.Model.businessSetting
+{
+    /// <summary>
+    /// 普通收费标准
+    /// </summary>
+    public class RateInfoList1
+    {
+        public int id { get; set; }
+        /// <summary>
+        /// 每日免费时长（分钟）
+        /// </summary>
+        public int freeTm { get; set; }
+    }
+}

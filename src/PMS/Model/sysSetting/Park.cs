@@ -1,0 +1,11 @@
+namespace PMS.Model.sysSetting
+{
+    /// <summary>
+    /// 车场信息
+    /// </summary>
+    public class Park
+    {
+        public string PMSID { get; set; }
+        public string name { get; set; }
+    }
+}
