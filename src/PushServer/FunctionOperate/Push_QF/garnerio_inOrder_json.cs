@@ -98,7 +98,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
 
             JArray ja = new JArray();
             // Payment rows for this record are looked up by its serialNum.
-            DataSet ds = new AddMonToTmpDealTemp().GetAddMonToTmpDealTemp("", "", 2, 1, 100, TempModel.serialNum, -1, "");
+            DataSet ds = new PMS.BLL.parkCharges.AddMonToTmpDealTemp().GetAddMonToTmpDealTemp("", "", 2, 1, 100, TempModel.serialNum, -1, "");
             decimal totalAmount = 0;   //总账单金额, 停车费 +附加费用
             decimal amountRreceivable = 0;  //应收金额，即附加费用
             decimal discountAmount = 0;  // 折扣金额
@@ -295,7 +295,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
 
             JArray ja = new JArray();
             // This is the same payment-row lookup as the monthly exit, keyed by serialNum.
-            DataSet ds = new AddMonToTmpDealTemp().GetAddMonToTmpDealTemp("", "", 2, 1, 100, TempModel.serialNum, -1, "");
+            DataSet ds = new PMS.BLL.parkCharges.AddMonToTmpDealTemp().GetAddMonToTmpDealTemp("", "", 2, 1, 100, TempModel.serialNum, -1, "");
             decimal totalAmount = 0;   //总账单金额, 停车费 +附加费用
             decimal amountRreceivable = 0;  //应收金额，即附加费用
             decimal discountAmount = 0;  // 折扣金额
