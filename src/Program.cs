@@ -12,8 +12,10 @@ namespace ThirdServiceLib
         {
             var server = new ServiceServer();
             server.StartWork();
+            CommunicationThirdService.Common.MyLog.Instance.CommunicationLog("服务已启动");
             Console.ReadLine();
             server.StopWork();
+            CommunicationThirdService.Common.MyLog.Instance.CommunicationLog("服务已停止");
         }
     }
 }
