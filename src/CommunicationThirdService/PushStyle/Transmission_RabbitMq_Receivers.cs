@@ -7,15 +7,7 @@ namespace CommunicationThirdService.PushStyle
     {
         public static void ReceiveGetPay(PushStyleModel_Mq mq)
         {
-            Transmission_RabbitMq.Receive(mq, HandleGetPay);
-        }
-
-        /// <summary>
-        /// 处理钩子：收到的消息 -> 应答内容（千方消息处理待补）
-        /// </summary>
-        public static string HandleGetPay(string body)
-        {
-            return string.Empty;
+            Transmission_RabbitMq.Receive(mq, ThirdServiceLib.RecOperate.QF.RecOperate_QF.GetPay);
         }
     }
 
@@ -26,15 +18,7 @@ namespace CommunicationThirdService.PushStyle
     {
         public static void ReceiveCostPay(PushStyleModel_Mq mq)
         {
-            Transmission_RabbitMq.Receive(mq, HandleCostPay);
-        }
-
-        /// <summary>
-        /// 处理钩子：收到的消息 -> 应答内容（千方消息处理待补）
-        /// </summary>
-        public static string HandleCostPay(string body)
-        {
-            return string.Empty;
+            Transmission_RabbitMq.Receive(mq, ThirdServiceLib.RecOperate.QF.RecOperate_QF.CostPay);
         }
     }
 
@@ -45,15 +29,7 @@ namespace CommunicationThirdService.PushStyle
     {
         public static void ReceiveCostCar(PushStyleModel_Mq mq)
         {
-            Transmission_RabbitMq.Receive(mq, HandleCostCar);
-        }
-
-        /// <summary>
-        /// 处理钩子：收到的消息 -> 应答内容（千方消息处理待补）
-        /// </summary>
-        public static string HandleCostCar(string body)
-        {
-            return string.Empty;
+            Transmission_RabbitMq.Receive(mq, ThirdServiceLib.RecOperate.QF.RecOperate_QF.CostPay);
         }
     }
 
@@ -64,15 +40,7 @@ namespace CommunicationThirdService.PushStyle
     {
         public static void ReceiveGetOutPay(PushStyleModel_Mq mq)
         {
-            Transmission_RabbitMq.Receive(mq, HandleGetOutPay);
-        }
-
-        /// <summary>
-        /// 处理钩子：收到的消息 -> 应答内容（千方消息处理待补）
-        /// </summary>
-        public static string HandleGetOutPay(string body)
-        {
-            return string.Empty;
+            Transmission_RabbitMq.Receive(mq, ThirdServiceLib.RecOperate.QF.RecOperate_QF.GetPay);
         }
     }
 }
