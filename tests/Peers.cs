@@ -74,14 +74,15 @@ namespace ThirdServiceLib.Tests
     /// </summary>
     class TcpPeer : IDisposable
     {
-        public readonly int Port = HttpPeer.FreePort();
+        public readonly int Port;
         public readonly BlockingCollection<string> Received = new BlockingCollection<string>();
         public Func<string, string> Reply = line => null;
         readonly TcpListener listener;
         StreamWriter writer;
 
-        public TcpPeer()
+        public TcpPeer(int port = 0)
         {
+            Port = port > 0 ? port : HttpPeer.FreePort();
             listener = new TcpListener(IPAddress.Loopback, Port);
             listener.Start();
             new Thread(() =>

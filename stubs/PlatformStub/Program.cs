@@ -158,7 +158,7 @@ namespace PlatformStub
                 isReply = cmd != null && pending.ContainsKey(peer.Channel) && pending[peer.Channel].Remove(cmd);
             if (isReply)
             {
-                Console.WriteLine("reply to " + cmd + ": " + msg["data"]);
+                Console.WriteLine("reply to " + cmd + ": " + (msg["data"] ?? new JObject()).ToString(Formatting.None));
                 return;
             }
             JObject data = msg["data"] as JObject ?? new JObject();

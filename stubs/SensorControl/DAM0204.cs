@@ -1,7 +1,8 @@
 // Stand-in for the DAM0204 sensor board library (the lane's loop/gate sensor board, a device).
-// Init(ip, port) connects over TCP and reads one line per state change: "<Name> <0|1>", where
-// Name is LoopState, DoorOpen, BarrierGateState or ShakeOver; each raises the event of that name
-// with the state as a boxed bool sender. OpenWorkEnd(devId) writes the line "OpenWorkEnd <devId>".
+// Init(ip, port) connects over TCP (an ip written "host:port" names its own port) and reads one
+// line per state change: "<Name> <0|1>", where Name is LoopState, DoorOpen, BarrierGateState or
+// ShakeOver; each raises the event of that name with the state as a boxed bool sender.
+// OpenWorkEnd(devId) writes the line "OpenWorkEnd <devId>".
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -51,6 +52,12 @@ namespace SensorControl
         {
             try
             {
+                int colon = ip.LastIndexOf(':');
+                if (colon > 0 && int.TryParse(ip.Substring(colon + 1), out int own))
+                {
+                    port = own;
+                    ip = ip.Substring(0, colon);
+                }
                 client = new TcpClient(ip, port);
                 NetworkStream stream = client.GetStream();
                 writer = new StreamWriter(stream, new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };

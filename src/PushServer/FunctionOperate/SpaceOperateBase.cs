@@ -135,8 +135,9 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                 {
 
                     // Short-circuit evaluation means ProcessArea, which builds InfoModel, runs
-                    // only once the server is available.
-                    if (IsServerUseful(ref iPushInfo, InfoModel.TargetType) && ProcessArea())
+                    // only once the server is available. The BlackCat file jobs (white/black list,
+                    // fee change, card add, pay note) set no InfoModel: they run under SR4.
+                    if (IsServerUseful(ref iPushInfo, InfoModel != null ? InfoModel.TargetType : "SR4") && ProcessArea())
                     {
                         rsp = iPushInfo.InfoPush(InfoModel, CommunicationThirdService.PushTargetType.InfoSendTypes.NoFormat) as CommunicationThirdService.PushTargetType.Rsp;
                     }

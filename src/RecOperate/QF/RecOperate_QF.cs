@@ -40,9 +40,15 @@ namespace ThirdServiceLib.RecOperate.QF
         {
             var req = JObject.Parse(body);
             var res = new JObject { ["carNum"] = (string)req["carNum"], ["recordNum"] = (string)req["recordNum"] };
-            res["code"] = new RecOperate_QF().Pay(req) ? "000000" : "000001";
+            lock (instance)
+                res["code"] = instance.Pay(req) ? "000000" : "000001";
             return Sign(res);
         }
+
+        /// <summary>
+        /// 各次缴费共用一个实例，也就共用开闸的本地服务通道
+        /// </summary>
+        private static readonly RecOperate_QF instance = new RecOperate_QF();
 
         private bool Pay(JObject req)
         {
