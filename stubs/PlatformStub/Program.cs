@@ -269,7 +269,7 @@ namespace PlatformStub
                             tokens.Add(issued);
                         reply = new JObject { ["code"] = "0", ["msg"] = "success", ["token"] = issued };
                     }
-                    else if (zteModels.Contains(name.ToLower()) && !TokenIssued(token))
+                    else if (zteModels.Contains(name) && !TokenIssued(token))
                     {
                         status = 401;
                         reply = new JObject { ["code"] = "401", ["msg"] = "token invalid" };
