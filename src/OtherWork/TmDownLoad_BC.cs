@@ -43,8 +43,8 @@ namespace ThirdServiceLib.OtherWork
         public TmDownLoad_BC(PMS.Model.PushInfo.PushServerInfo pushServerInfo)
         {
             PushServerInfo = pushServerInfo;
-            // The timer interval is never set here, so it runs at the System.Timers.Timer default
-            // of 100 ms unless changed elsewhere.
+            //5秒轮询一次
+            workTm.Interval = 5000;
             workTm.Elapsed += new System.Timers.ElapsedEventHandler(workTm_Elapse);
         }
 
