@@ -20,7 +20,7 @@ namespace CommunicationThirdService.PushStyle
         public static int ReplyTimeout = 10000;
 
         /// <summary>
-        /// 接收方的连接，保持到进程结束
+        /// 接收方的连接，保持到 Close
         /// </summary>
         private static readonly List<IConnection> receivers = new List<IConnection>();
 
@@ -97,6 +97,22 @@ namespace CommunicationThirdService.PushStyle
                 MyLog.Instance.ExceptionLog(ex.ToString());
             }
             return string.Empty;
+        }
+
+        /// <summary>
+        /// 关闭所有接收方的连接
+        /// </summary>
+        public static void Close()
+        {
+            lock (receivers)
+            {
+                foreach (IConnection conn in receivers)
+                {
+                    try { conn.Close(); }
+                    catch (Exception ex) { MyLog.Instance.ExceptionLog(ex.ToString()); }
+                }
+                receivers.Clear();
+            }
         }
 
         /// <summary>

@@ -92,6 +92,11 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                 MyLog.Instance.ExceptionLog(ex.ToString());
             }
         }
+        internal override void Stop()
+        {
+            base.Stop();
+            Transmission_RabbitMq.Close();
+        }
         void FirstPush(PushServerInfo pushServerInfo)
         {
             try
