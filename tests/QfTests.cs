@@ -207,6 +207,20 @@ namespace ThirdServiceLib.Tests
         }
 
         [Fact]
+        public void RefusedOrderStaysQueued()
+        {
+            TestDb.Exec("insert into TmpCdInOutInfoTemp(serialNum, inCarNo, inTm, dealTag) values ('T7', 'D777', '2024-05-01 08:00:00', 0)");
+            Enqueue("TmpCdInOutInfoTemp", "T7");
+            using (var qf = new QfPeer(lot, "garnerio.inOrder.report.json") { Reply = body => JsonConvert.SerializeObject("{\"code\":\"000001\"}") })
+            {
+                PushOrders();
+
+                Assert.Equal("T7", (string)qf.Next().Item2["recordNum"]);
+            }
+            Assert.Equal("T7", TestDb.Scalar("select group_concat(PushKey) from PushInfoDetail"));
+        }
+
+        [Fact]
         public void FreeSpacesAreReported()
         {
             TestDb.Exec("insert into T_PAK_Parkinglot(ParkinglotID, TotalSpace, SurplusSpace) values ('P1', 100, 30)");

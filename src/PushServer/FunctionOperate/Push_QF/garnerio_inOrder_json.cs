@@ -50,7 +50,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
                 }
 
                 #region Mq 发送 
-                if (!string.IsNullOrEmpty(Transmission_RabbitMq.SendMsg(pushmq))) ///消息的分发
+                if (IsSuccess(Transmission_RabbitMq.SendMsg(pushmq))) ///消息的分发
                     new global::PMS.BLL.ThirdService.PushInfoDetail().Delete(detail);
                 #endregion
 
@@ -81,7 +81,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
 
 
                 #region Mq 发送 
-                if (!string.IsNullOrEmpty(Transmission_RabbitMq.SendMsg(pushmq))) ///消息的分发
+                if (IsSuccess(Transmission_RabbitMq.SendMsg(pushmq))) ///消息的分发
                     new global::PMS.BLL.ThirdService.PushInfoDetail().Delete(detail);
                 #endregion
 
@@ -93,6 +93,18 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
             return false;
         }
         #endregion
+        /// <summary>
+        /// 应答的 code 为 000000 时成功；应答与 garnerio_upCarSpaces_json 的相同，是带转义引号的 JSON 字符串
+        /// </summary>
+        private static bool IsSuccess(string Msg)
+        {
+            if (string.IsNullOrEmpty(Msg))
+                return false;
+            Msg = Msg.Replace("\\", "");
+            Msg = Msg.Remove(0, 1);
+            Msg = Msg.Remove(Msg.Length - 1, 1);
+            return JObject.Parse(Msg)["code"].ToString() == "000000";
+        }
         private PushStyleModel_Mq OutOrder(global::PMS.Model.PushInfo.PushServerInfo PushServerInfo, PushInfo_MonCdInOutInfoTemp TempModel)
         {
 
