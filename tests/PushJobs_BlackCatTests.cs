@@ -145,6 +145,25 @@ namespace ThirdServiceLib.Tests
             Directory.Delete(root, true);
         }
 
+        [Fact]
+        public void CardAddedFromFileIsThenBlackListed()
+        {
+            string root = Path.GetFullPath(ConfigurationManager.AppSettings["LandedorFilePath"]);
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
+            using (var peer = Setup())
+            {
+                var http = PushJobs.Transport("SR4");
+                DropFile(root, "card_add", "{\"monthList\":[{\"type\":\"0\",\"carNo\":\"粤E2\",\"monthTypeId\":\"3\",\"custName\":\"Li\",\"startTime\":\"1714492800000\",\"endTime\":\"1717171200000\"}]}");
+                PushJobs.Tick(TimerElapseOperate.Push_CardAdd_BlackCat_elapseOperate, http);
+                DropFile(root, "white_black", "{\"blackCarList\":[{\"carNo\":\"粤E2\",\"parkId\":\"P1\",\"type\":\"0\"}]}");
+                PushJobs.Tick(TimerElapseOperate.Push_WhiteAndBlack_BlackCat_elapseOperate, http);
+
+                Assert.Equal(3L, TestDb.Scalar("select isOpen from MonCdBscInfo where cdId='粤E2'"));
+            }
+            Directory.Delete(root, true);
+        }
+
         /// <summary>A file as the platform drops it: DES (ECB, PKCS7) with LandedorFileKey, Base64.</summary>
         static void DropFile(string root, string folder, string json)
         {

@@ -13,12 +13,12 @@ namespace PMS.BLL.businessSetting
         private const string Columns = "cdCode,carNum,name,phone,uIdCdNum,uAddr,carType,carColor,kd_id,st_tm,ov_tm,lastDoTm,DownTime,CTime,MTime,devTag,isOpen,cdTag,inStatus,outStatus,addMsg2,Spaces";
 
         /// <summary>
-        /// 按车牌取月卡；parkId 为空时不按车场过滤
+        /// 按车牌取月卡；parkId 为空时不按车场过滤，未记车场的月卡也匹配
         /// </summary>
         public MonCdBscInfo GetModel(string cdId, string parkId)
         {
             return DbHelperSQLite.GetModel<MonCdBscInfo>(
-                "SELECT * FROM MonCdBscInfo WHERE cdId=@cdId AND (IFNULL(@ParkID,'')='' OR ParkID=@ParkID)",
+                "SELECT * FROM MonCdBscInfo WHERE cdId=@cdId AND (IFNULL(@ParkID,'')='' OR IFNULL(ParkID,'')='' OR ParkID=@ParkID)",
                 "@cdId", cdId, "@ParkID", parkId);
         }
 
