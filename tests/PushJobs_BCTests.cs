@@ -82,7 +82,7 @@ namespace ThirdServiceLib.Tests
                 Assert.Equal("T2-P1/沪A2/D2", Record(tempOut, "outChannel"));
                 Assert.Equal(550, (int)tempOut["payCharge"]);
                 PushJobs.Tick(TimerElapseOperate.Push_PlateFixPark_InBaseInfo_BC_elapseOperate, tcp);
-                Assert.Equal("M1-P1/沪B1/50", Record(PushJobs.Next(peer, "InInfo"), "parkSpaceNum"));
+                Assert.Equal("M1-P1/沪B1/150", Record(PushJobs.Next(peer, "InInfo"), "parkSpaceNum"));
                 PushJobs.Tick(TimerElapseOperate.Push_PlateFixPark_OutBaseInfo_BC_elapseOperate, tcp);
                 Assert.Equal("M2-P1/沪B2/D2", Record(PushJobs.Next(peer, "OutInfo"), "outChannel"));
 

@@ -33,7 +33,7 @@ namespace ThirdServiceLib.Tests
                 var space = PushJobs.Next(peer, "SpaceInfo");
                 Assert.Equal("161", (string)space["code"]);
                 Assert.Equal(200, (int)space["totBerthNum"]);
-                Assert.Equal(50, (int)space["totRemainNum"]);
+                Assert.Equal(150, (int)space["totRemainNum"]);
                 Assert.Equal(20, (int)space["guesBerthNum"]);
             }
         }

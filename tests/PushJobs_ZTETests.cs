@@ -37,7 +37,7 @@ namespace ThirdServiceLib.Tests
                 PushJobs.Tick(TimerElapseOperate.Push_ParkingLotInfo_BaseInfo_ZTE_elapseOperate);
                 var lot = PushJobs.Next(peer, "baseinfo")["elements"];
                 Assert.Equal("LOT1", (string)lot["parkinglotId"]);
-                Assert.Equal(50, (int)lot["free"]);
+                Assert.Equal(150, (int)lot["free"]);
 
                 PushJobs.Tick(TimerElapseOperate.Push_PlateTempPark_InBaseInfo_ZTE_elapseOperate);
                 PushJobs.Tick(TimerElapseOperate.Push_PlateTempPark_OutBaseInfo_ZTE_elapseOperate);

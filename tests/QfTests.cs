@@ -229,7 +229,7 @@ namespace ThirdServiceLib.Tests
                 TimerElapseOperate.Push_Spaces_QF_elapseOperate(null, null, null);
 
                 var spaces = qf.Next();
-                Assert.Equal(new[] { "100", "70" }, new[] { (string)spaces.Item2["totalParkingSpace"], (string)spaces.Item2["totalRemainingParkingSpace"] });
+                Assert.Equal(new[] { "100", "30" }, new[] { (string)spaces.Item2["totalParkingSpace"], (string)spaces.Item2["totalRemainingParkingSpace"] });
             }
         }
 

@@ -10,9 +10,9 @@ namespace PMS.BLL.ThirdService
     public class PushInfo
     {
         /// <summary>
-        /// 剩余车位 = TotalSpace - SurplusSpace（与各推送代码的算法一致）
+        /// 剩余车位 = SurplusSpace
         /// </summary>
-        private const string RemainSpaceSql = "(SELECT TotalSpace - SurplusSpace FROM T_PAK_Parkinglot LIMIT 1) AS RemainSpace";
+        private const string RemainSpaceSql = "(SELECT SurplusSpace FROM T_PAK_Parkinglot LIMIT 1) AS RemainSpace";
 
         /// <summary>
         /// 临时车进出记录，pushKey 为 serialNum

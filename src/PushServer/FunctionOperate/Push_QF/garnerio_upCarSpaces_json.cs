@@ -54,13 +54,13 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
             JsonSpaces.Add("totalParkingSpace", TempModel.TotalSpace);
             JsonSpaces.Add("totalNormalParkingSpace", TempModel.TotalSpace);
             JsonSpaces.Add("totalFixedVipParkingSpace", TempModel.TotalSpace);
-            // Every "remaining" field carries the same TotalSpace minus SurplusSpace figure, sent
-            // as a string, while the totals are sent as numbers.
-            JsonSpaces.Add("totalRemainingParkingSpace", (TempModel.TotalSpace - TempModel.SurplusSpace).ToString());
-            JsonSpaces.Add("userTotalRemainingParkingSpace", (TempModel.TotalSpace - TempModel.SurplusSpace).ToString());
-            JsonSpaces.Add("totalRemainingParkingSpaceCorrection", (TempModel.TotalSpace - TempModel.SurplusSpace).ToString());
-            JsonSpaces.Add("fixedVipParkingSpaceRemaining", (TempModel.TotalSpace - TempModel.SurplusSpace).ToString());
-            JsonSpaces.Add("totalNormalParkingSpaceRemaining", (TempModel.TotalSpace - TempModel.SurplusSpace).ToString());
+            // Every "remaining" field carries the same SurplusSpace figure, sent as a string, while
+            // the totals are sent as numbers.
+            JsonSpaces.Add("totalRemainingParkingSpace", TempModel.SurplusSpace.ToString());
+            JsonSpaces.Add("userTotalRemainingParkingSpace", TempModel.SurplusSpace.ToString());
+            JsonSpaces.Add("totalRemainingParkingSpaceCorrection", TempModel.SurplusSpace.ToString());
+            JsonSpaces.Add("fixedVipParkingSpaceRemaining", TempModel.SurplusSpace.ToString());
+            JsonSpaces.Add("totalNormalParkingSpaceRemaining", TempModel.SurplusSpace.ToString());
             JsonSpaces.Add("cartype", "1");
             // This change-info array is built but never added to JsonSpaces, so it is not part of
             // the message.

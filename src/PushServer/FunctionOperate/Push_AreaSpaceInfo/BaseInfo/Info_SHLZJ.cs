@@ -31,7 +31,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_AreaSpaceInfo.BaseInfo
                 Requestmodel.batchCode = "1";//批次号
                 Requestmodel.actTime = DateTime.Now.ToString("yyyyMMddHHmmss");
                 Requestmodel.totBerthNum = PushInfo_AreaSpaceInfomodel.TotalSpace.Value;
-                Requestmodel.totRemainNum = Requestmodel.totBerthNum - PushInfo_AreaSpaceInfomodel.SurplusSpace.Value;
+                Requestmodel.totRemainNum = PushInfo_AreaSpaceInfomodel.SurplusSpace.Value;
                 Requestmodel.guesBerthNum = Convert.ToInt16(PushInfo_AreaSpaceInfomodel.Extend2);//宾客泊位数
                 Requestmodel.guestRemainNum = 0;//宾客剩余数
                 Requestmodel.monthlyBerthNum = 0;//月租车泊位数

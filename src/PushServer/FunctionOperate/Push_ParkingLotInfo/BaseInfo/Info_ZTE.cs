@@ -37,9 +37,9 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_ParkingLotInfo.BaseInf
                 element.city = PushInfo_Parkinglotmodel.CityName;
                 element.area = PushInfo_Parkinglotmodel.DistrictName;
                 element.total = PushInfo_Parkinglotmodel.TotalSpace;
-                // free is TotalSpace minus SurplusSpace and is null if either count is null; for
-                // example 200 total and 150 surplus gives 50.
-                element.free = (PushInfo_Parkinglotmodel.TotalSpace == null || PushInfo_Parkinglotmodel.SurplusSpace == null) ? null : ((int?)PushInfo_Parkinglotmodel.TotalSpace - (int?)PushInfo_Parkinglotmodel.SurplusSpace);
+                // free is the SurplusSpace count and is null when it is null; for example 200
+                // total and 150 surplus gives 150.
+                element.free = PushInfo_Parkinglotmodel.SurplusSpace;
                 element.inNum = PushInfo_Parkinglotmodel.InNum;
                 element.outNum = PushInfo_Parkinglotmodel.OutNum;
                 element.startTime = PushInfo_Parkinglotmodel.StartTm;
