@@ -118,7 +118,6 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateFixPark.InBaseInf
             {
                 if (PushInfo_TmpCdInOutInfoTempmodel.dealTag == 0)//通知放行结果终端，过滤过车信息
                 {
-                    IsTrue = true;
                     PMS.Model.ThirdService.SHLZJ.InOutInfo InfoModel_Temp = (PMS.Model.ThirdService.SHLZJ.InOutInfo)this.InfoModel;
                     PMS.Model.ThirdService.SHLZJ.InOutInfo.Request temp = new PMS.Model.ThirdService.SHLZJ.InOutInfo.Request();
                     temp.commRequest = new PMS.Model.ThirdService.SHLZJ.commRequest();
@@ -148,6 +147,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateFixPark.InBaseInf
                     InfoModel_Temp.result = new PMS.Model.ThirdService.SHLZJ.ResponseBase_SHLZJ();
                     InfoModel_Temp.ParkID = ParkID;
                     InfoModel_Temp.ReqCode = 1;
+                    IsTrue = true;
                 }
             }
             catch (Exception ex)

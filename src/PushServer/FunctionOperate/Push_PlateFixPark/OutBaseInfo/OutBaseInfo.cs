@@ -117,7 +117,6 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateFixPark.OutBaseIn
             {
                 if (PushInfo_TmpCdInOutInfoTempmodel.dealTag == 1)//通知放行结果终端，过滤过车信息
                 {
-                    IsTrue = true;
                     PMS.Model.ThirdService.SHLZJ.InOutInfo InfoModel_Temp = (PMS.Model.ThirdService.SHLZJ.InOutInfo)this.InfoModel;
                     PMS.Model.ThirdService.SHLZJ.InOutInfo.Request_Out temp = new PMS.Model.ThirdService.SHLZJ.InOutInfo.Request_Out();
                     temp.commRequest = new PMS.Model.ThirdService.SHLZJ.commRequest();
@@ -149,6 +148,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateFixPark.OutBaseIn
                     
                     InfoModel_Temp.ParkID = ParkID;
                     InfoModel_Temp.ReqCode = 2;
+                    IsTrue = true;
                 }
             }
             catch (Exception ex)

@@ -21,11 +21,10 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateTempPark.InBaseIn
             try
             {
 
-                // Only records with dealTag 0 are sent; b is set first, but an exception that
-                // follows is caught and still yields false.
+                // Only records with dealTag 0 are sent; b is set once the model is built, so an
+                // exception on the way is caught and yields false.
                 if (PushInfo_TmpCdInOutInfoTempmodel.dealTag == 0)
                 {
-                    b = true;
                     PMS.Model.ThirdService.SHLZJ.InOutInfo s = (PMS.Model.ThirdService.SHLZJ.InOutInfo)this.InfoModel;
                     PMS.Model.ThirdService.SHLZJ.InOutInfo.Request request = new PMS.Model.ThirdService.SHLZJ.InOutInfo.Request();
                     request.commRequest = new PMS.Model.ThirdService.SHLZJ.commRequest();
@@ -63,6 +62,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateTempPark.InBaseIn
                     s.ParkID = ParkID;
                     // ReqCode 1 marks an entry; the exit builder uses 2.
                     s.ReqCode = 1;
+                    b = true;
                 }
             }
             catch (Exception ex)

@@ -28,7 +28,6 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateTempPark.OutBaseI
                 // model built.
                 if (PushInfo_TmpCdInOutInfoTempmodel.dealTag == 1)
                 {
-                    b = true;
                     var s = this.InfoModel as PMS.Model.ThirdService.SHLZJ.InOutInfo;
 
                     var request = new PMS.Model.ThirdService.SHLZJ.InOutInfo.Request_Out();
@@ -53,7 +52,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateTempPark.OutBaseI
                     else businessList.carNumber = PushInfo_TmpCdInOutInfoTempmodel.outCarNo;
                     businessList.carType = 1;                //0-會員車(保留) 1-访客車 2-改名車 3-黑名单 4-免费车 5-幻影车 6-巡检车 9-合法车辆
                     // RemainSpace.Value throws when null; the catch logs it and the method returns
-                    // false even though b was already set to true.
+                    // false.
                     businessList.totRemainNum = PushInfo_TmpCdInOutInfoTempmodel.RemainSpace.Value;    //停車場剩餘車位(註:總剩餘停車泊位數)
                     // The total free count is copied into both the monthly and visitor counts; no
                     // separate figures are sent.
@@ -73,6 +72,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PlateTempPark.OutBaseI
                     s.ParkID = ParkID;
                     // ReqCode 2 marks an exit; the entry builder uses 1.
                     s.ReqCode = 2;
+                    b = true;
                 }
             }
             catch (Exception ex)
