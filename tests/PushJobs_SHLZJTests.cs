@@ -18,6 +18,26 @@ namespace ThirdServiceLib.Tests
             return peer;
         }
 
+        /// <summary>A temporary and a monthly car's entry and exit, queued and pushed by one tick each.</summary>
+        static void QueueAndPushEntriesAndExits()
+        {
+            TestDb.Exec(@"insert into TmpCdInOutInfoTemp(serialNum, cd_id, inCarNo, outCarNo, inTm, outTm, leaveTm, dealTag) values
+                ('T1', '苏A1', '苏A1', null, '2024-05-01 08:00:00', null, null, 0),
+                ('T2', '苏A2', '苏A2', '苏A2', '2024-05-01 08:00:00', '2024-05-01 08:45:00', 45, 1)");
+            TestDb.Exec(@"insert into MonCdInOutInfoTemp(serialNum, cdId, inCarNo, outCarNo, inTm, outTm, leaveTm, dealTag) values
+                ('M1', '苏B1', '苏B1', null, '2024-05-01 08:00:00', null, null, 0),
+                ('M2', '苏B2', '苏B2', '苏B2', '2024-05-01 08:00:00', '2024-05-01 09:00:00', 60, 1)");
+            foreach (var key in new[] { "T1", "T2" })
+                PushJobs.Queue("TmpCdInOutInfoTemp", 1, key, "SR5");
+            foreach (var key in new[] { "M1", "M2" })
+                PushJobs.Queue("MonCdInOutInfoTemp", 1, key, "SR5");
+
+            PushJobs.Tick(TimerElapseOperate.Push_PlateTempPark_InBaseInfo_SHLZJ_elapseOperate);
+            PushJobs.Tick(TimerElapseOperate.Push_PlateTempPark_OutBaseInfo_SHLZJ_elapseOperate);
+            PushJobs.Tick(TimerElapseOperate.Push_PlateFixPark_InBaseInfo_SHLZJ_elapseOperate);
+            PushJobs.Tick(TimerElapseOperate.Push_PlateFixPark_OutBaseInfo_SHLZJ_elapseOperate);
+        }
+
         [Fact]
         public void LotInfoAndAreaVacancy()
         {
@@ -43,21 +63,7 @@ namespace ThirdServiceLib.Tests
         {
             using (var peer = Setup())
             {
-                TestDb.Exec(@"insert into TmpCdInOutInfoTemp(serialNum, cd_id, inCarNo, outCarNo, inTm, outTm, leaveTm, dealTag) values
-                    ('T1', '苏A1', '苏A1', null, '2024-05-01 08:00:00', null, null, 0),
-                    ('T2', '苏A2', '苏A2', '苏A2', '2024-05-01 08:00:00', '2024-05-01 08:45:00', 45, 1)");
-                TestDb.Exec(@"insert into MonCdInOutInfoTemp(serialNum, cdId, inCarNo, outCarNo, inTm, outTm, leaveTm, dealTag) values
-                    ('M1', '苏B1', '苏B1', null, '2024-05-01 08:00:00', null, null, 0),
-                    ('M2', '苏B2', '苏B2', '苏B2', '2024-05-01 08:00:00', '2024-05-01 09:00:00', 60, 1)");
-                foreach (var key in new[] { "T1", "T2" })
-                    PushJobs.Queue("TmpCdInOutInfoTemp", 1, key, "SR5");
-                foreach (var key in new[] { "M1", "M2" })
-                    PushJobs.Queue("MonCdInOutInfoTemp", 1, key, "SR5");
-
-                PushJobs.Tick(TimerElapseOperate.Push_PlateTempPark_InBaseInfo_SHLZJ_elapseOperate);
-                PushJobs.Tick(TimerElapseOperate.Push_PlateTempPark_OutBaseInfo_SHLZJ_elapseOperate);
-                PushJobs.Tick(TimerElapseOperate.Push_PlateFixPark_InBaseInfo_SHLZJ_elapseOperate);
-                PushJobs.Tick(TimerElapseOperate.Push_PlateFixPark_OutBaseInfo_SHLZJ_elapseOperate);
+                QueueAndPushEntriesAndExits();
 
                 var tempIn = PushJobs.Next(peer, "InOutInfo");
                 var tempOut = PushJobs.Next(peer, "InOutInfo");
@@ -83,21 +89,7 @@ namespace ThirdServiceLib.Tests
             {
                 // No lot row, so the free-space count is null and no entry or exit message can be built.
                 PushJobs.Platform("SR5", peer.Port);
-                TestDb.Exec(@"insert into TmpCdInOutInfoTemp(serialNum, cd_id, inCarNo, outCarNo, inTm, outTm, leaveTm, dealTag) values
-                    ('T1', '苏A1', '苏A1', null, '2024-05-01 08:00:00', null, null, 0),
-                    ('T2', '苏A2', '苏A2', '苏A2', '2024-05-01 08:00:00', '2024-05-01 08:45:00', 45, 1)");
-                TestDb.Exec(@"insert into MonCdInOutInfoTemp(serialNum, cdId, inCarNo, outCarNo, inTm, outTm, leaveTm, dealTag) values
-                    ('M1', '苏B1', '苏B1', null, '2024-05-01 08:00:00', null, null, 0),
-                    ('M2', '苏B2', '苏B2', '苏B2', '2024-05-01 08:00:00', '2024-05-01 09:00:00', 60, 1)");
-                foreach (var key in new[] { "T1", "T2" })
-                    PushJobs.Queue("TmpCdInOutInfoTemp", 1, key, "SR5");
-                foreach (var key in new[] { "M1", "M2" })
-                    PushJobs.Queue("MonCdInOutInfoTemp", 1, key, "SR5");
-
-                PushJobs.Tick(TimerElapseOperate.Push_PlateTempPark_InBaseInfo_SHLZJ_elapseOperate);
-                PushJobs.Tick(TimerElapseOperate.Push_PlateTempPark_OutBaseInfo_SHLZJ_elapseOperate);
-                PushJobs.Tick(TimerElapseOperate.Push_PlateFixPark_InBaseInfo_SHLZJ_elapseOperate);
-                PushJobs.Tick(TimerElapseOperate.Push_PlateFixPark_OutBaseInfo_SHLZJ_elapseOperate);
+                QueueAndPushEntriesAndExits();
 
                 Assert.Null(peer.Next(300));
                 Assert.Equal(4L, PushJobs.Queued());
