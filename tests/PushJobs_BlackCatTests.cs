@@ -73,7 +73,7 @@ namespace ThirdServiceLib.Tests
         {
             using (var peer = Setup())
             {
-                TestDb.Exec("insert into AddMonToTmpDealTemp(id, serialNum, cd_id, addMonLater, addMonReal, Remark, addmsg3) values (5, 'T9', '粤A5', 12, 10, '3', '2024-05-01 09:00:00')");
+                TestDb.Exec("insert into AddMonToTmpDealTemp(id, serialNum, cd_id, addMonLater, addMonReal, Remark, addmsg3) values (5, 'T9', '粤A5', 12.5, 10.25, '3', '2024-05-01 09:00:00')");
                 TestDb.Exec("insert into ForceOpenBanister(id, devTag, devAdr, doTm) values (7, '验票机', 'D02', '2024-05-01 08:00:00')");
                 TestDb.Exec("insert into MonCdBscInfo(cdId, ParkID, cdCode, kd_id, st_tm, ov_tm) values ('粤C1', 'P1', 'C001', 3, '2024-05-01 00:00:00', '2024-06-01 00:00:00')");
                 TestDb.Exec("insert into LicensePlate(CarNo, ParkID, Name, ExpireEnd, ExpireStart, IssueTime) values ('粤D1', 'P1', 'Zhao', '2025-01-01', '2024-01-01', '2024-01-01')");
@@ -84,7 +84,7 @@ namespace ThirdServiceLib.Tests
 
                 PushJobs.Tick(TimerElapseOperate.Push_PayBaseInfo_BlackCat_elapseOperate);
                 var pay = PushJobs.Next(peer, "PayInfo")["list"][0];
-                Assert.Equal("粤A5/1200/1000/4", pay["carNo"] + "/" + pay["fullFee"] + "/" + pay["payFee"] + "/" + pay["payType"]);
+                Assert.Equal("粤A5/1250/1025/4", pay["carNo"] + "/" + pay["fullFee"] + "/" + pay["payFee"] + "/" + pay["payType"]);
                 PushJobs.Tick(TimerElapseOperate.Push_ForceOpenBanister_BlackCat_elapseOperate);
                 var open = PushJobs.Next(peer, "ExpOpenRecord")["list"][0];
                 Assert.Equal("D02/1", open["stationId"] + "/" + open["inoutType"]);

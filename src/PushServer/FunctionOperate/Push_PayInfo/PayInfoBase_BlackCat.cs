@@ -36,10 +36,9 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PayInfo
                     infoModel = new PayInfo.PayPara();
                     infoModel.recordId = "";
                     infoModel.carNo = payInfoModel.cd_id;
-                    // For a numeric value, Convert.ToInt32 rounds to a whole number before the
-                    // times-100 scaling, so the fraction is lost; 12.6 becomes 13, then 1300.
-                    infoModel.fullFee = Convert.ToInt32(payInfoModel.addMonLater) * 100;
-                    infoModel.payFee = Convert.ToInt32(payInfoModel.addMonReal) * 100;
+                    // Yuan are scaled to fen before Convert.ToInt32 rounds, so 12.6 becomes 1260.
+                    infoModel.fullFee = Convert.ToInt32(payInfoModel.addMonLater * 100);
+                    infoModel.payFee = Convert.ToInt32(payInfoModel.addMonReal * 100);
                     infoModel.payTime = Common.GetTimeStamp(payInfoModel.AddMsg);
 
                     // A Remark code not listed here leaves payType at its default value.
