@@ -164,6 +164,27 @@ namespace ThirdServiceLib.Tests
             Directory.Delete(root, true);
         }
 
+        [Fact]
+        public void ListFileThatFailsIsKeptAndAppliedOnALaterTick()
+        {
+            string root = Path.GetFullPath(ConfigurationManager.AppSettings["LandedorFilePath"]);
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
+            using (var peer = Setup())
+            {
+                var http = PushJobs.Transport("SR4");
+                DropFile(root, "white_black", "{\"blackCarList\":[{\"carNo\":\"粤E3\",\"parkId\":\"P1\",\"type\":\"0\"}]}");
+                PushJobs.Tick(TimerElapseOperate.Push_WhiteAndBlack_BlackCat_elapseOperate, http);
+                Assert.Single(Directory.GetFiles(root, "*", SearchOption.AllDirectories));
+
+                TestDb.Exec("insert into MonCdBscInfo(cdId, ParkID, isOpen) values ('粤E3', 'P1', 1)");
+                PushJobs.Tick(TimerElapseOperate.Push_WhiteAndBlack_BlackCat_elapseOperate, http);
+                Assert.Equal(3L, TestDb.Scalar("select isOpen from MonCdBscInfo where cdId='粤E3'"));
+                Assert.Empty(Directory.GetFiles(root, "*", SearchOption.AllDirectories));
+            }
+            Directory.Delete(root, true);
+        }
+
         /// <summary>A file as the platform drops it: DES (ECB, PKCS7) with LandedorFileKey, Base64.</summary>
         static void DropFile(string root, string folder, string json)
         {

@@ -30,16 +30,15 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_CardAdd
 
                 if (System.IO.Directory.GetFiles(System.IO.Path.Combine(ftpLocalPath, "card_addBackUp"), "*.*", System.IO.SearchOption.AllDirectories).Length > 0)
                 {
-                    //读取文件中的内容，然后删除该文件
+                    //读取文件中的内容，处理完成后删除该文件
                     string[] files = System.IO.Directory.GetFiles(System.IO.Path.Combine(ftpLocalPath, "card_addBackUp"));
                     if (files.Length > 0)
                     {
                         //读取该文件的所有内容
                         string jsonData = Common.DesDecrypt(System.IO.File.ReadAllText(files[0], Encoding.Default), System.Configuration.ConfigurationManager.AppSettings["LandedorFileKey"].ToString());
                         MyLog.Instance.CommunicationLog("读取的文件名称：" + files[0].ToString() + ",读取的本地的月租新增内容：" + jsonData);
-                        System.IO.File.Delete(files[0]);//删除文件
-
                         flag = GetInfoModel(jsonData);
+                        System.IO.File.Delete(files[0]);//删除文件
                     }
                 }
             }

@@ -36,15 +36,13 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_CountFee
 
                 if (System.IO.Directory.GetFiles(System.IO.Path.Combine(ftpLocalPath, "count_feeBackUp"), "*.*", System.IO.SearchOption.AllDirectories).Length > 0)
                 {
-                    //读取文件中的内容，然后删除该文件
+                    //读取文件中的内容，处理完成后删除该文件
                     string[] files = System.IO.Directory.GetFiles(System.IO.Path.Combine(ftpLocalPath, "count_feeBackUp"));
                     if (files.Length > 0)
                     {
                         //读取该文件的所有内容
                         string jsonData = Common.DesDecrypt(System.IO.File.ReadAllText(files[0], Encoding.Default), System.Configuration.ConfigurationManager.AppSettings["LandedorFileKey"].ToString());
                         MyLog.Instance.CommunicationLog("读取的文件名称：" + files[0].ToString() + ",读取的本地的临停费用内容：" + jsonData);
-                        System.IO.File.Delete(files[0]);//删除文件
-
                         string ParkID = "";
                         DataSet ds = new PMS.BLL.sysSetting.ParkBusiness().GetList();
                         if (ds != null && ds.Tables[0].Rows.Count > 0)
@@ -53,6 +51,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_CountFee
                         }
 
                         flag = GetInfoModel(jsonData, ParkID);
+                        System.IO.File.Delete(files[0]);//删除文件
                     }
                 }
             }

@@ -36,8 +36,8 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_PayNote
                     {
                         string fileInfo = Common.DesDecrypt(File.ReadAllText(filePath[0], Encoding.Default), ConfigurationManager.AppSettings["LandedorFileKey"].ToString());
                         MyLog.Instance.CommunicationLog("读取的文件名称：" + filePath[0].ToString()+ ",读取的本地的缴费结果通知内容："+ fileInfo);
-                        File.Delete(filePath[0]);
                         IsTrue = GetInfoModel(fileInfo);
+                        File.Delete(filePath[0]);
                     }
                 }
             }

@@ -35,8 +35,8 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_WhiteAndBlack
                     {
                         string fileInfo = Common.DesDecrypt(File.ReadAllText(files[0], Encoding.Default), ConfigurationManager.AppSettings["LandedorFileKey"].ToString());//读文件
                         MyLog.Instance.CommunicationLog("读取的文件名称：" + files[0].ToString() + ",读取的本地的黑白名单内容：" + fileInfo); //写入日志
-                        File.Delete(files[0]); //删除文件
                         isSendSuccess = GetInfoModel(fileInfo); //对发送文件进行处理
+                        File.Delete(files[0]); //处理完成后删除文件
                     }
                 }
 
