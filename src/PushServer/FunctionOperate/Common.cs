@@ -59,7 +59,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
 
                 if (bytePic != null && bytePic.Length > 0)
                 {
-                    Pic = Encoding.Default.GetString(bytePic);
+                    Pic = Convert.ToBase64String(bytePic);
                 }
             }
             return Pic;
@@ -73,15 +73,16 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                 using (var stream = WebRequest.Create(url).GetResponse().GetResponseStream())
                 {
                     image = System.Drawing.Image.FromStream(stream);
-                }
 
-                if (image != null)
-                {
-                    return PhotoImageInsert(image);
-                }
-                else
-                {
-                    return null;
+                    if (image != null)
+                    {
+                        using (image)
+                            return PhotoImageInsert(image);
+                    }
+                    else
+                    {
+                        return null;
+                    }
                 }
             }
             catch
