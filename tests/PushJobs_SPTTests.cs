@@ -39,5 +39,20 @@ namespace ThirdServiceLib.Tests
                 Assert.Equal(0L, PushJobs.Queued());
             }
         }
+
+        [Fact]
+        public void LotWithNoAddressOrPhoneIsStillPushed()
+        {
+            using (var peer = new HttpPeer())
+            {
+                PushJobs.Platform("SR2", peer.Port, "SP1");
+                TestDb.Exec(PushJobs.Lot.Replace("'Road 1', '0571'", "null, null"));
+
+                PushJobs.Tick(TimerElapseOperate.Push_ParkingLotInfo_BaseInfo_SPT_elapseOperate);
+                var lot = PushJobs.Next(peer, "uploadParkingLot");
+                Assert.Equal("LOT1", (string)lot["ParkinglotID"]);
+                Assert.Null((string)lot["Address"]);
+            }
+        }
     }
 }

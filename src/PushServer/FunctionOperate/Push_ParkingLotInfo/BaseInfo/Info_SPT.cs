@@ -28,8 +28,8 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_ParkingLotInfo.BaseInf
                 var request = new uploadParkingLot.Request();
                 request.ParkinglotID = PushInfo_Parkinglotmodel.ParkinglotID;
                 request.ParkinglotName = PushInfo_Parkinglotmodel.ParkinglotName;
-                request.Address = PushInfo_Parkinglotmodel.Address.ToString();
-                request.TEL = PushInfo_Parkinglotmodel.TEL.ToString();
+                request.Address = PushInfo_Parkinglotmodel.Address;
+                request.TEL = PushInfo_Parkinglotmodel.TEL;
                 request.Mobile = PushInfo_Parkinglotmodel.Mobile;
                 request.URL = PushInfo_Parkinglotmodel.URL;
                 // Longitude, Latitude, Status, Grade, space counts, Redpackets and
