@@ -128,7 +128,7 @@ namespace ThirdServiceLib.Tests
                 DropFile(root, "count_fee", "{\"countList\":[{\"carNo\":\"粤F1\"}]}");
                 DropFile(root, "white_black", "{\"blackCarList\":[{\"carNo\":\"粤C1\",\"parkId\":\"P1\",\"type\":\"0\"}]}");
                 DropFile(root, "card_fee_change", $"{{\"monthList\":[{{\"carNo\":\"粤C2\",\"payTime\":\"{start}\",\"payFee\":\"30000\",\"startTime\":\"{start}\",\"endTime\":\"{end}\"}}]}}");
-                DropFile(root, "card_add", $"{{\"monthList\":[{{\"type\":\"0\",\"carNo\":\"粤E1\",\"monthTypeId\":\"3\",\"custName\":\"Wang\",\"startTime\":\"{start}\",\"endTime\":\"{end}\"}}]}}");
+                DropFile(root, "card_add", $"{{\"monthList\":[{{\"type\":\"0\",\"carNo\":\"粤E0\",\"monthTypeId\":\"x\"}},{{\"type\":\"0\",\"carNo\":\"粤E1\",\"monthTypeId\":\"3\",\"custName\":\"Wang\",\"startTime\":\"{start}\",\"endTime\":\"{end}\"}}]}}");
                 var http = PushJobs.Transport("SR4");
 
                 PushJobs.Tick(TimerElapseOperate.Push_CountFee_BlackCat_elapseOperate, http);

@@ -32,34 +32,44 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_CardAdd
 
                 for (int i = 0; i < jdata.Count; i++)
                 {
-                    JObject pushData2 = JObject.Parse(jdata[i].ToString());
-
-                    if (pushData2["type"].ToString() == "1")//type为1表示删除
+                    try
                     {
-                        monCdBusiness.Delete(pushData2["carNo"].ToString(), "001");
+                        JObject pushData2 = JObject.Parse(jdata[i].ToString());
+
+                        if (pushData2["type"].ToString() == "1")//type为1表示删除
+                        {
+                            monCdBusiness.Delete(pushData2["carNo"].ToString(), "001");
+                        }
+                        else
+                        {
+                            DateTime startTime = Common.ConvertStringToDateTime(pushData2["startTime"].ToString());
+                            DateTime endTime = Common.ConvertStringToDateTime(pushData2["endTime"].ToString());
+                            string cardId = pushData2["carNo"].ToString();
+                            string typeId = pushData2["monthTypeId"].ToString();
+                            string custName = pushData2["custName"].ToString();
+                            string carType = "";
+                            try { carType = pushData2["carType"].ToString(); }
+                            catch { }
+                            string carColor = "";
+                            try { carColor = pushData2["carColor"].ToString(); }
+                            catch { }
+
+                            AddMonCd(cardId, "0", "0", typeId, custName, carType, carColor, startTime, endTime);
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        DateTime startTime = Common.ConvertStringToDateTime(pushData2["startTime"].ToString());
-                        DateTime endTime = Common.ConvertStringToDateTime(pushData2["endTime"].ToString());
-                        string cardId = pushData2["carNo"].ToString();
-                        string typeId = pushData2["monthTypeId"].ToString();
-                        string custName = pushData2["custName"].ToString();
-                        string carType = "";
-                        try { carType = pushData2["carType"].ToString(); }
-                        catch { }
-                        string carColor = "";
-                        try { carColor = pushData2["carColor"].ToString(); }
-                        catch { }
-
-                        AddMonCd(cardId, "0", "0", typeId, custName, carType, carColor, startTime, endTime);
+                        ExLog.ExceptionLog(ex.ToString());
                     }
                 }
 
 
                 #endregion
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ExLog.ExceptionLog(ex.ToString());
+            }
 
             return false;
         }
