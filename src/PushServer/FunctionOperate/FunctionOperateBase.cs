@@ -255,6 +255,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                 }
                 catch (Exception ex)
                 {
+                    if (iPushInfo != null) iPushInfo.TokenInvalidEvent -= GetToken;
                     CommunicationThirdService.Common.MyLog.Instance.ExceptionLog(ex.ToString());
                 }
                 // rsp starts out as a fresh response. Only a SUCCESS result from the push above
@@ -527,6 +528,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                 }
                 catch (Exception ex)
                 {
+                    if (iPushInfo != null) iPushInfo.TokenInvalidEvent -= GetToken;
                     CommunicationThirdService.Common.MyLog.Instance.ExceptionLog(ex.ToString());
                 }
 
