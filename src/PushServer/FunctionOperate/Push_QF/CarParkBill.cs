@@ -96,7 +96,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate.Push_QF
         {
             using (FileStream inStream = File.OpenRead(fileName))
             {
-                using (FileStream outStream = File.OpenWrite(fileName + ".gz"))
+                using (FileStream outStream = File.Create(fileName + ".gz"))
                 {
                     using (GZipStream gzs = new GZipStream(outStream, CompressionMode.Compress))
                     {
