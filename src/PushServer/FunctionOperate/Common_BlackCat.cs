@@ -140,6 +140,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                     foreach (InoutPic.Data item in inoutPicRes.data)
                     {
                         // The lookup runs only for entries the platform reports as status 0.
+                        tmpCdInOutInfoTempModel = null;
                         if (item.status == 0)//0表示成功
                         {
                             // The stored record is found by the picture name the platform echoes
@@ -230,6 +231,7 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                 {
                     foreach (InoutPic.Data item in inoutPicRes.data)
                     {
+                        monCdInOutInfoTempModel = null;
                         if (item.status == 0)//0表示成功
                         {
                             monCdInOutInfoTempModel = MonCdInOutInfoTempBuss.GetModelByUrl(item.name);
@@ -302,7 +304,8 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                     // Base address and relative path are joined by plain concatenation, so one of
                     // them must carry the separator. The image is re-encoded as GIF whatever its
                     // source format.
-                    Bitmap bmp = new Bitmap(Image.FromFile(FilePaths + filepath));
+                    Image image = Image.FromFile(FilePaths + filepath);
+                    Bitmap bmp = new Bitmap(image);
                     MemoryStream ms = new MemoryStream();
                     bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Gif);
                     // Copies the whole encoded stream from the start into one array.
@@ -310,6 +313,8 @@ namespace ThirdServiceLib.PushServer.FunctionOperate
                     ms.Position = 0;
                     ms.Read(arr, 0, (int)ms.Length);
                     ms.Close();
+                    bmp.Dispose();
+                    image.Dispose();
                     // Any failure, such as an empty base address, a missing file or an unreadable
                     // image, leaves the result as an empty string.
                     if (arr != null && arr.Length > 0)
