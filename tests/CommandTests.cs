@@ -231,7 +231,7 @@ namespace ThirdServiceLib.Tests
         [Fact]
         public void OnlineStoredPayPaidByTheCloudOpensTheExitRecordsItAndAcks()
         {
-            TestDb.Exec("insert into AddMonToTmpDealTemp(serialNum, addMonReal, Remark) values ('S1', 2, '1')");
+            TestDb.Exec("insert into AddMonToTmpDealTemp(serialNum, addMonReal, Remark) values ('S1', 2, '1'); update TmpCdInOutInfoTemp set other = 5 where serialNum='S1'");
             StoredPay("S1", 0);
             Assert.Equal("OUT1", (string)Received(local, "OpenDoor")["devAddress"]);
             JToken reply = Received(local, "OnlineStoredPay");
@@ -244,6 +244,8 @@ namespace ThirdServiceLib.Tests
             Assert.Equal(200, (int)pay["offLineCharge"]);
             Assert.Equal(1L, TestDb.Scalar("select count(*) from AddMonToTmpDealTemp where serialNum='S1' and Remark='8' and addMonReal=10"));
             Assert.Equal("ORD7", TestDb.Scalar("select remarks from TmpCdInOutInfoTemp where serialNum='S1'"));
+            // the discount sent to the cloud was the record's own and stays as it was
+            Assert.Equal("0.5|5", TestDb.Scalar("select ptickets || '|' || other from TmpCdInOutInfoTemp where serialNum='S1'"));
         }
 
         [Fact]

@@ -228,8 +228,9 @@ namespace ThirdServiceLib.RecOperate.DF
                 OrderId = result.datas.msg,
                 PayTm = Convert.ToDateTime(Info.PayTime),
                 realCharge = SetMoneyFormat(result.datas.cloudCharge),
-                profitCharge = SetMoneyFormat(SendModel.profitCharge),
-                profitTime = Convert.ToDecimal(SendModel.profitTime)
+                // the discount sent to the cloud was read from the record itself, so none is added
+                profitCharge = 0,
+                profitTime = 0
             });
         }
 
