@@ -171,12 +171,18 @@ namespace ThirdServiceLib.Tests
         }
 
         [Fact]
-        public void WhiteListWithNoPlatesGetsTheParameterError()
+        public void WhiteListWithNoPlatesOrAnEmptyItemGetsTheParameterError()
         {
             Start(cloud.Port);
             JToken reply = Command("WhiteList", new { datas = new object[0] });
             Assert.Equal("fail", (string)reply["status"]);
             Assert.Equal("100003", (string)reply["errorCode"]);
+
+            // an empty first item fails the request though the last plate is marked
+            reply = Command("WhiteList", new { datas = new object[] { null, new { status = "1", plateId = "W1" } } });
+            Assert.Equal("fail", (string)reply["status"]);
+            Assert.Equal("100003", (string)reply["errorCode"]);
+            Assert.Equal("1", TestDb.Scalar("select cdType from AllCdInfo where cdId='W1'"));
         }
 
         // ---- BC ModifyDealType ----

@@ -40,7 +40,7 @@ namespace ThirdServiceLib.RecOperate.BC
                     {
                         if (model != null)
                         {
-                            flag = DoWork(model);
+                            flag &= DoWork(model);
                         }
                         else
                         {
