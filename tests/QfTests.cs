@@ -322,6 +322,44 @@ namespace ThirdServiceLib.Tests
             Assert.Equal("T6:9,T7:5", TestDb.Scalar("select group_concat(serialNum || ':' || addMonReal) from AddMonToTmpDealTemp"));
         }
 
+        /// <summary>
+        /// Payments at exits on two controllers: each opening goes to its own controller's local
+        /// server, not over the channel opened for the first one.
+        /// </summary>
+        [Fact]
+        public async Task PaymentsAtExitsOfTwoControllersOpenEachOnItsOwnController()
+        {
+            TestDb.Exec(@"insert into TmpCdInOutInfoTemp(serialNum, inCarNo, inTm, inDevAdr, outDevAdr, dealTag, shouldPay, realPay) values
+                ('T6', 'G777', '2024-05-01 08:00:00', 'IN1', 'OUT1', 0, 10, 0), ('T7', 'H888', '2024-05-01 09:00:00', 'IN1', 'OUT2', 0, 6, 0);
+                insert into DevConnDevInfo(devAdr, cdDevAdr) values ('IN1', '2');
+                insert into AreaKd2(id, name, leaveTm) values (2, 'A', 15);
+                insert into PcPlateIdentify(devAdr, pcAdr) values ('OUT1', '5'), ('OUT2', '6');
+                insert into PcInfo(pcAdr, devCom, videoModel) values ('5', '127.0.0.1', 0), ('6', '127.0.0.2', 0)");
+            int port = int.Parse(ConfigurationManager.AppSettings["LocalServerPort"]);
+            var controllers = new[] { new TcpListener(IPAddress.Loopback, port), new TcpListener(IPAddress.Parse("127.0.0.2"), port) };
+            try
+            {
+                foreach (var c in controllers)
+                    c.Start();
+                var accepted = controllers.Select(c => c.AcceptTcpClientAsync()).ToArray();
+                StartReceivers();
+
+                Assert.Equal("000000", (string)Ask("cost.pay", new { carNum = "G777", recordNum = "T6-P1", billNumber = "B1", payTime = "2024-05-01 10:00:00", actualReceivable = 1000 })["code"]);
+                Assert.Equal("000000", (string)Ask("cost.pay", new { carNum = "H888", recordNum = "T7-P1", billNumber = "B2", payTime = "2024-05-01 10:30:00", actualReceivable = 600 })["code"]);
+                for (int i = 0; i < 2; i++)
+                    using (TcpClient client = await Within(accepted[i], 5000))
+                    {
+                        client.ReceiveTimeout = 5000;
+                        Assert.Equal("OUT" + (i + 1), (string)JObject.Parse(new StreamReader(client.GetStream()).ReadLine())["data"]["devAddress"]);
+                    }
+            }
+            finally
+            {
+                foreach (var c in controllers)
+                    c.Stop();
+            }
+        }
+
         [Fact]
         public void PaymentForUnknownRecordOrExitWithoutControllerGetsFailCodeAndRecordsNothing()
         {

@@ -47,6 +47,11 @@ namespace ThirdServiceLib.RecOperate
         private IPushInfo _localCommWork;
 
         /// <summary>
+        /// 本类所建本地服务通道的IP；为空时通道由服务端设置
+        /// </summary>
+        private string _localCommIP;
+
+        /// <summary>
         /// 处理
         /// </summary>
         /// <param name="sender"></param>
@@ -236,9 +241,8 @@ namespace ThirdServiceLib.RecOperate
         {
             bool res = false;
 
-            // The local channel is created only once, so the IP and port given here take effect
-            // only on the first call; later calls reuse the first connection whatever address they
-            // pass.
+            // A channel set by the type server is kept; one made here is made again when the
+            // controller's IP differs from the one it was made for.
             if (InitLocalComm(IPadress, ConfigurationManager.AppSettings["LocalServerPort"]))
             {
                 var request = new OpenDoor.Request()
@@ -299,21 +303,22 @@ namespace ThirdServiceLib.RecOperate
 
 
         /// <summary>
-        /// Returns true whenever a channel already exists, and a failure during creation is
-        /// swallowed and reported as false.
+        /// Returns true when a channel exists for this IP (one set by the type server is kept),
+        /// and a failure during creation is swallowed and reported as false.
         /// </summary>
         protected virtual bool InitLocalComm(string serverIP, string serverPort)
         {
             bool bolret = false;
             try
             {
-                if (_localCommWork == null)
+                if (_localCommWork == null || (_localCommIP != null && _localCommIP != serverIP))
                 {
                     PushServerInfo sinfo = new PushServerInfo();
                     sinfo.IPAddress = serverIP;
                     sinfo.Port = serverPort;
 
                     _localCommWork = IPushInfoFactory.CreateIPushInfo("Local", sinfo);
+                    _localCommIP = serverIP;
                 }
 
                 if (_localCommWork != null)
