@@ -70,14 +70,17 @@ namespace ThirdServiceLib.RecOperate.DF
                                 if (!SendOpenDoor(tmpInfo))
                                 {
                                     //发送开闸指令出现问题
-                                    ((OnlinePay.Result)res.resultModel).datas.msg = "开闸失败";
                                     DoWork((OnlineStoredPay.Request)Info.request, (OnlinePay.Request)sendmodel.request, result);
+                                    ((OnlinePay.Result)res.resultModel).datas.msg = "开闸失败";
                                     SendCfmInfo_Fail(Info, result);
+                                }
+                                else if (DoWork((OnlineStoredPay.Request)Info.request, (OnlinePay.Request)sendmodel.request, result))
+                                {
+                                    SendCfmInfo_Suc(Info, result);
                                 }
                                 else
                                 {
-                                    DoWork((OnlineStoredPay.Request)Info.request, (OnlinePay.Request)sendmodel.request, result);
-                                    SendCfmInfo_Suc(Info, result);
+                                    SendCfmInfo_Fail(Info, result);
                                 }
                             }
                             else
