@@ -304,7 +304,7 @@ namespace ThirdServiceLib.RecOperate
 
         /// <summary>
         /// Returns true when a channel exists for this IP (one set by the type server is kept),
-        /// and a failure during creation is swallowed and reported as false.
+        /// and a failure during creation is logged and reported as false.
         /// </summary>
         protected virtual bool InitLocalComm(string serverIP, string serverPort)
         {
@@ -326,9 +326,9 @@ namespace ThirdServiceLib.RecOperate
                     bolret = true;
                 }
             }
-            catch
+            catch (Exception e)
             {
-
+                WriteExLog(e.ToString());
             }
 
             return bolret;
