@@ -92,15 +92,16 @@ namespace ThirdServiceLib.RecOperate.CommonOperate
         protected virtual bool MonCardModify(MonCardOperateModel model)
         {
             bool res = false;
+            bool linked = true;
 
             int monCdKindId = GetMonCdKindId(model);
             if (monCdKindId > 0)
             {
-                // A failure to link areas sets res to false, but the method goes on, and the later
-                // add or update can still set res to true.
+                // A failure to link areas is kept: the method goes on with the add or update, but
+                // reports false.
                 if (!AddMonCdToDevInfo(model.plateId, model.datas))
                 {
-                    res = false;
+                    linked = false;
                 }
 
                 //修改支持停车场PMSID
@@ -123,7 +124,7 @@ namespace ThirdServiceLib.RecOperate.CommonOperate
                 }
             }
 
-            return res;
+            return res && linked;
         }
 
         protected virtual bool MonCardDelete(MonCardOperateModel model)
