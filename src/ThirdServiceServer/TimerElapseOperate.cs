@@ -324,16 +324,21 @@ namespace ThirdServiceLib.ThirdServiceServer
                 // The timer is disabled while sending so that a slow push cannot overlap the next
                 // tick. If it overlapped, two passes could send the same records at once.
                 timer.Enabled = false;
-                if (functionOperate != null)
+                try
                 {
-                    functionOperate.IPushInfoWork = ipush;
-                    // An exception from Function() leaves this method before Enabled is set back
-                    // to true. The timer then stays stopped and this push never runs again.
-                    functionOperate.Function();
+                    if (functionOperate != null)
+                    {
+                        functionOperate.IPushInfoWork = ipush;
+                        functionOperate.Function();
+                    }
                 }
-                // The next interval starts counting from here. A send that takes 5 s on a 10 s
-                // interval therefore gives roughly 15 s between starts.
-                timer.Enabled = true;
+                finally
+                {
+                    // Set back even when Function() throws, so the push runs again on later ticks.
+                    // The next interval starts counting from here. A send that takes 5 s on a 10 s
+                    // interval therefore gives roughly 15 s between starts.
+                    timer.Enabled = true;
+                }
             }
         }
 
@@ -346,15 +351,21 @@ namespace ThirdServiceLib.ThirdServiceServer
                 System.Timers.Timer timer = (System.Timers.Timer)sender;
                 if (timer != null)
                 {
-                    // As in elapseOperate, the timer is paused during the send, and an exception
-                    // from SpaceFunction leaves it disabled.
+                    // As in elapseOperate, the timer is paused during the send and set back even
+                    // when SpaceFunction throws.
                     timer.Enabled = false;
-                    if (functionOperate != null)
+                    try
                     {
-                        functionOperate.IPushInfoWork = ipush;
-                        functionOperate.SpaceFunction();
+                        if (functionOperate != null)
+                        {
+                            functionOperate.IPushInfoWork = ipush;
+                            functionOperate.SpaceFunction();
+                        }
                     }
-                    timer.Enabled = true;
+                    finally
+                    {
+                        timer.Enabled = true;
+                    }
                 }
             }
         }
