@@ -17,6 +17,18 @@ namespace ThirdServiceLib.Tests
     /// </summary>
     public class ServerTests
     {
+        static T Field<T>(object owner, Type type, string name)
+        {
+            return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>One tick of a program timer, signalled at the given time, through the handlers the program attached.</summary>
+        static void Tick(System.Timers.Timer timer, DateTime at)
+        {
+            var handlers = Field<ElapsedEventHandler>(timer, typeof(System.Timers.Timer), "onIntervalElapsed");
+            handlers(timer, (ElapsedEventArgs)Activator.CreateInstance(typeof(ElapsedEventArgs), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { at }, null));
+        }
+
         /// <summary>
         /// A queue push and a space push whose pass throws: here because the log cannot be written
         /// (a file holds the name of its folder).
@@ -45,6 +57,34 @@ namespace ThirdServiceLib.Tests
                     }
                     Assert.True(timer.Enabled);
                 }
+        }
+
+        [Fact]
+        public void BcStopEndsItsHeartbeatAndLoginAndStartBringsThemBack()
+        {
+            using (var peer = PushJobs.AcceptingTcpPeer())
+            {
+                PushJobs.Platform("SR3", peer.Port);
+                var server = new TypeServer_BC();
+                var loginTm = Field<System.Timers.Timer>(server, typeof(TypeServer_BC), "LoginTm");
+                try
+                {
+                    server.Start();
+                    // A login tick: the version goes out and the timer turns to heartbeats.
+                    Tick(loginTm, DateTime.Now);
+                    PushJobs.Next(peer, "Version");
+                    server.Stop();
+                    Assert.False(loginTm.Enabled);
+                    server.Start();
+                    Assert.True(loginTm.Enabled);
+                    server.Stop();
+                    Assert.False(loginTm.Enabled);
+                }
+                finally
+                {
+                    loginTm.Dispose();
+                }
+            }
         }
     }
 }

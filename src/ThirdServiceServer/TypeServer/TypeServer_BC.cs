@@ -120,6 +120,8 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
         internal override void Stop()
         {
             base.Stop();
+            // Ends the login or heartbeat ticks; Start turns them on again through ChangeToLoginModel.
+            LoginTm.Enabled = false;
             if (tmDownLoad != null)
                 tmDownLoad.Stop();
         }
