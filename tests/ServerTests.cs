@@ -29,6 +29,49 @@ namespace ThirdServiceLib.Tests
             handlers(timer, (ElapsedEventArgs)Activator.CreateInstance(typeof(ElapsedEventArgs), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { at }, null));
         }
 
+        [Fact]
+        public void DailyQfReconciliationRunsOnceADayThoughTheTicksDrift()
+        {
+            TestDb.Create();
+            TestDb.Exec("insert into PushServerInfo(ServerID, IPAddress, Port, DataStatus, AddMessage1) values ('QF', '127.0.0.1', '5672', 1, 'LOT9')");
+            var accountTm = Field<System.Timers.Timer>(new ServiceServer(), typeof(ServiceServer), "accountTm");
+            accountTm.Enabled = false;
+            int uploads = 0;
+            var upload = new HttpListener();
+            upload.Prefixes.Add(new Uri(ConfigurationManager.AppSettings["QfUploadUrl"]).GetLeftPart(UriPartial.Authority) + "/");
+            upload.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var ctx = upload.GetContext();
+                        new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                        Interlocked.Increment(ref uploads);
+                        ctx.Response.Close();
+                    }
+                }
+                catch { }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                DateTime at = DateTime.Today.AddHours(5.5);
+                // Ticks at 05:30:00 and 05:30:01 ...
+                Tick(accountTm, at);
+                Tick(accountTm, at.AddSeconds(1));
+                Assert.Equal(1, Volatile.Read(ref uploads));
+                // ... and, the next day, a tick at 05:29:59.9 whose successor slips to 05:30:02.
+                Tick(accountTm, at.AddDays(1).AddMilliseconds(-100));
+                Tick(accountTm, at.AddDays(1).AddSeconds(2));
+                Assert.Equal(2, Volatile.Read(ref uploads));
+            }
+            finally
+            {
+                upload.Close();
+            }
+        }
+
         /// <summary>
         /// A queue push and a space push whose pass throws: here because the log cannot be written
         /// (a file holds the name of its folder).

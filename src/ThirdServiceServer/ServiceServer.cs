@@ -14,6 +14,10 @@ namespace ThirdServiceLib.ThirdServiceServer
         /// One-second tick used only to detect the daily reconciliation time.
         /// </summary>
         private readonly System.Timers.Timer accountTm=new System.Timers.Timer(1000);
+        /// <summary>
+        /// Day of the last reconciliation, so that it runs once a day.
+        /// </summary>
+        private System.DateTime accountDay;
         
         public ServiceServer()
         {
@@ -29,11 +33,12 @@ namespace ThirdServiceLib.ThirdServiceServer
         }
         private void accountTm_Tick(object sender, ElapsedEventArgs e)
         {
-            // Now is read three times, so the fields can come from different instants across a
-            // second boundary. Second <= 1 gives a two-second window, so with a 1 s tick the bill
-            // fetch can run twice, or be missed if ticks slip.
-            if (System.DateTime.Now.Hour == 5 && System.DateTime.Now.Minute == 30 && System.DateTime.Now.Second <= 1)
+            // The tick's time is read once. The first tick in the minute 05:30 runs the day's bill
+            // fetch, and the day is kept, so it runs once a day however the 1 s ticks drift.
+            System.DateTime now = e.SignalTime;
+            if (now.Hour == 5 && now.Minute == 30 && now.Date != accountDay)
             {
+                accountDay = now.Date;
                 MyLog.Instance.CommunicationLog("千方开始对账……"); ;
                 ThirdServiceLib.PushServer.FunctionOperate.Push_QF.CarParkBill.GetCarParkBill();
             }
