@@ -72,6 +72,35 @@ namespace ThirdServiceLib.Tests
             }
         }
 
+        [Fact]
+        public void DailyBlackCatBillIsPushedOnceADayThoughTheTicksDrift()
+        {
+            using (var peer = new HttpPeer())
+            {
+                PushJobs.Platform("SR4", peer.Port, "BP1");
+                TestDb.Exec($"insert into AddMonToTmpDealTemp(serialNum, cd_id, addMonLater, addMonReal, Remark, addmsg3) values ('T1', '粤A1', 8, 8, '1', '{DateTime.Today.AddDays(-1).AddHours(10):yyyy-MM-dd HH:mm:ss}')");
+                var job = new ParkRecordBillInfo { ipush = PushJobs.Transport("SR4") };
+                var billTm = Field<System.Timers.Timer>(job, typeof(OperateTimerBase), "OperateTm");
+                DateTime at = DateTime.Today.Add(Convert.ToDateTime(ConfigurationManager.AppSettings["RecordBillTm"]).TimeOfDay);
+                try
+                {
+                    // Two ticks within the configured second ...
+                    Tick(billTm, at.AddMilliseconds(5));
+                    Tick(billTm, at.AddMilliseconds(995));
+                    PushJobs.Next(peer, "RecordBill");
+                    Assert.Null(peer.Next(300));
+                    // ... and, the next day, a tick just before it whose successor slips past it.
+                    Tick(billTm, at.AddDays(1).AddMilliseconds(-5));
+                    Tick(billTm, at.AddDays(1).AddMilliseconds(1001));
+                    PushJobs.Next(peer, "RecordBill");
+                }
+                finally
+                {
+                    billTm.Dispose();
+                }
+            }
+        }
+
         /// <summary>
         /// A queue push and a space push whose pass throws: here because the log cannot be written
         /// (a file holds the name of its folder).

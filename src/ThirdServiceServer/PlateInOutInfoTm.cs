@@ -291,10 +291,13 @@ namespace ThirdServiceLib.ThirdServiceServer
     /// </summary>
     class ParkRecordBillInfo : OperateTimerBase
     {
+        /// <summary>
+        /// Day of the last bill push, so that it runs once a day.
+        /// </summary>
+        DateTime billDay;
         internal ParkRecordBillInfo()
         {
-           // The 1000 ms period is what lets the exact-second match below hit the configured time;
-           // a longer period could skip that second and miss the day's run.
+           // The 1000 ms period puts a tick in the minute after the configured time.
            Interval = 1000;
             try
             {
@@ -305,12 +308,13 @@ namespace ThirdServiceLib.ThirdServiceServer
                 DateTime billTime = Convert.ToDateTime(time);
                 OperateTm.Elapsed += (s, e) =>
                 {
-                    DateTime d = DateTime.Now;
-                    // Fires only when the clock equals the configured time to the second, e.g.
-                    // "05:30:00" runs at 05:30:00 each day. Because timer ticks can drift, that
-                    // second can be skipped or hit twice.
-                    if (d.Hour == billTime.Hour && d.Minute == billTime.Minute && d.Second == billTime.Second)
+                    DateTime d = e.SignalTime;
+                    // Fires on the first tick in the minute from the configured time, once a day,
+                    // e.g. "05:30:00" runs between 05:30:00 and 05:31:00, however the ticks drift.
+                    TimeSpan late = d.TimeOfDay - billTime.TimeOfDay;
+                    if (d.Date != billDay && late >= TimeSpan.Zero && late < TimeSpan.FromMinutes(1))
                     {
+                        billDay = d.Date;
                         TimerElapseOperate.Push_RecordBill_BlackCat_elapseOperate(s, e, ipush);
                     }
                 };
