@@ -303,7 +303,7 @@ namespace ThirdServiceLib.ThirdServiceServer
             {
                 // RecordBillTm must be present and parse as a date/time; only its hour, minute and
                 // second are used. If it is missing or unparsable, the catch below leaves the
-                // timer with no handler at all, and nothing is logged.
+                // timer with no handler at all, and logs why.
                 string time = System.Configuration.ConfigurationManager.AppSettings["RecordBillTm"].ToString();
                 DateTime billTime = Convert.ToDateTime(time);
                 OperateTm.Elapsed += (s, e) =>
@@ -322,7 +322,7 @@ namespace ThirdServiceLib.ThirdServiceServer
             }
             catch (Exception ex)
             {
-                ;
+                MyLog.Instance.ExceptionLog(ex.ToString());
             }
         }
     }
