@@ -36,14 +36,17 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
 				IPushInfoWork.ConnectOverEvent += IPushInfoWork_ConnectOverEvent;
 				IPushInfoWork.RecMsgEvent -= IPushInfoWork_RecMsgEvent;
 				IPushInfoWork.RecMsgEvent += IPushInfoWork_RecMsgEvent;
-				// An exception in FirstPush skips RealStart, and the catch is silent.
+				// An exception in FirstPush is logged, and the timers start all the same.
 				try
 				{
 					FirstPush();
-					RealStart();
 				}
 
-				catch { }
+				catch (Exception ex)
+				{
+					MyLog.Instance.ExceptionLog(ex.ToString());
+				}
+				RealStart();
 			}
 		}
 		/// <summary>
