@@ -63,8 +63,8 @@ namespace ThirdServiceLib.OtherWork
         }
 
         /// <summary>
-        /// Timer ticks can overlap with each other and with the background SuccessProcess; nothing
-        /// here serialises them.
+        /// Timer ticks can overlap with each other and with the background SuccessProcess; the
+        /// SuccessProcess passes run one at a time.
         /// </summary>
         private void workTm_Elapse(object sender, System.Timers.ElapsedEventArgs e)
         {
@@ -137,6 +137,7 @@ namespace ThirdServiceLib.OtherWork
         /// <summary>
         /// 成功数据处理(异步)
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         private void SuccessProcess(object sender, EventArgs e)
         {
             //启动业务
