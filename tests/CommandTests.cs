@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
-using System.Reflection;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -36,8 +35,6 @@ namespace ThirdServiceLib.Tests
             if (server != null)
             {
                 server.Stop();
-                // Stop leaves the login timer running; end it so it does not outlive the test.
-                ((System.Timers.Timer)typeof(TypeServer_BC).GetField("LoginTm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server)).Dispose();
             }
             cloud.Dispose();
             local.Dispose();
