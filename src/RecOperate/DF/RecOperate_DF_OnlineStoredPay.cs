@@ -231,7 +231,7 @@ namespace ThirdServiceLib.RecOperate.DF
                 OrderId = result.datas.msg,
                 PayTm = Convert.ToDateTime(Info.PayTime),
                 realCharge = SetMoneyFormat(result.datas.cloudCharge),
-                // the discount sent to the cloud was read from the record itself, so none is added
+                // The discount sent to the cloud was read from the record itself, so none is added.
                 profitCharge = 0,
                 profitTime = 0
             });
