@@ -60,16 +60,16 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                 PMS.BLL.hardwareSetting.DevConnDevInfo devConnDevInfoBus = new PMS.BLL.hardwareSetting.DevConnDevInfo();
                 PMS.Model.hardwareSetting.DevConnDevInfo devConnDevInfoMod = new PMS.Model.hardwareSetting.DevConnDevInfo();
                 string alarmIP = string.Empty;
+                var initIPs = new System.Collections.Generic.HashSet<string>();
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     string devAdr = dt.Rows[i]["devAdr"].ToString();
                     devConnDevInfoMod = devConnDevInfoBus.GetModel(devAdr);
                     if (devConnDevInfoMod != null)
                     {
-                        // Only compares with the previous row, so duplicate alarm IPs are skipped
-                        // only when adjacent. An empty alarm IP after an empty one is also caught
-                        // here.
-                        if (devConnDevInfoMod.AlarmIP == alarmIP)
+                        // An alarm IP already initialised, or the same as the previous row's, is
+                        // skipped. An empty alarm IP after an empty one is also caught here.
+                        if (devConnDevInfoMod.AlarmIP == alarmIP || initIPs.Contains(devConnDevInfoMod.AlarmIP))
                         {
                             MyLog.Instance.CommunicationLog("检测模块" + devAdr + ":" + devConnDevInfoMod.AlarmIP + "相同，不初始化");
                             continue;
@@ -84,6 +84,7 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                         // initialised afterwards.
                         SensorControl_Process.pushServerInfo = pushServerInfo;
                         var isSucc = SensorControl_Process.initWork(devConnDevInfoMod.AlarmIP, 10000);
+                        initIPs.Add(alarmIP);
                         if (isSucc)
                         {
                             MyLog.Instance.CommunicationLog("检测模块" + devAdr + ":" + alarmIP + "连接成功");
