@@ -72,8 +72,7 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                 ParkingLot info = new ParkingLot();
                 ParkingLot.Request req = new ParkingLot.Request();
                 int maxCount = 0;
-                // The count is passed by ref, but the GetDataList shown here never assigns it.
-                // Both space counts therefore stay 0 unless an override sets it.
+                // The count is passed by ref: GetDataList adds up the first-level areas' spaces.
                 List<ParkingLot.Data> dataList = GetDataList(ParkInfo.PMSID, ref maxCount);
 
                 req.parkId = ParkInfo.PMSID;
@@ -122,6 +121,7 @@ namespace ThirdServiceLib.ThirdServiceServer.TypeServer
                 List<AreaKd2> kd2ListTemp = null;
                 foreach (AreaKd1 itemKd1 in kd1List)
                 {
+                    MaxCount += itemKd1.maxCarNum;
                     // The query runs once per first-level area, keyed by that area's id as a
                     // string. A null result is skipped rather than aborting the whole list.
                     kd2ListTemp = areaKd2Business.GetModelList(itemKd1.id.ToString());
